@@ -20,7 +20,7 @@ public class light_damager : MonoBehaviour
      {
           if(col.gameObject.tag==tags)
           {
-               if(!is_opened)
+               if(!is_opened || rooh.die || !rooh.crouching)
                {
                     if (!rooh.die && rooh.crouching) {
                          is_opened=true;
@@ -31,8 +31,7 @@ public class light_damager : MonoBehaviour
                               src.Play();
                          }
                     } else {
-                         // Inside this branch is_opened is already false, so stopping the sound
-                         // and the timer is the only real effect.
+                         // A target that stands up or dies in the light stops the burn.
                          is_opened=false;
                          CancelInvoke("hit");    
                          src.Stop();

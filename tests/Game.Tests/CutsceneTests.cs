@@ -287,8 +287,10 @@ public class CutsceneTests : Level
         r.anim = ghost.AddComponent<Animator>();
         r.effect_damage = Add<ParticleSystem>("effect_damage", ghost.transform);
         r.maxhealth = r.health = 100;
-        r.health_crouch = r.health_cr_crouch = 30;
-        r.timer_crouch = 10;
+        r.health_cr_crouch = 30;
+        r.health_crouch = 5;
+        r.timer_crouch = 1.5f;
+        r.projector = Add<projector_ctrl>("projector");   // its lamp not lowered: standing up leaves it as it is
         r.base_models = Obj("base_models", ghost.transform);
         r.dead_prefab = Engine.Prefab(new GameObject("rooh_dead"));
         r.khorooji = Add<BoxCollider>("khorooji");
@@ -300,7 +302,7 @@ public class CutsceneTests : Level
         l.rooh = r;
         l.src = Src(l);
         l.snd_damage = Clip("burn");
-        l.damage = 50;
+        l.damage = 25;
         Frames(1);
 
         Walk(r, 10);
@@ -312,9 +314,18 @@ public class CutsceneTests : Level
         r.mineshealth(40);
         Frames(1);
         Assert.True(r.crouching);
-        Assert.Equal(10, r.health);
+        Assert.Equal(35, r.health);
         Assert.True(r.effect_damage.isPlaying && l.src.isPlaying);
-        Seconds(1.1f);
+
+        // It stands up after 1.5 s, still in the light, and the burn stops.
+        Seconds(3);
+        Assert.False(r.crouching);
+        Assert.Equal(10, r.health);
+        Assert.False(l.src.isPlaying);
+
+        // The next stagger crouches it again and the light finishes it.
+        r.mineshealth(8);
+        Frames(1);
         Assert.True(r.die && r.anim.GetBool("die") && !l.src.isPlaying);
         Assert.Equal(1, PlayerPrefs.GetInt("lvl_6_2_rooh"));
         Assert.True(r.exit_activator.enabled && r.house.activeSelf && !p.ui.base_health_boss.activeSelf);
