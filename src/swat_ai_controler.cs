@@ -5,7 +5,8 @@ using UnityEngine.AI;
 /// <summary>
 /// A squad member: walks where it is ordered with its NavMeshAgent, stacks on a door and reports
 /// ready to it, follows the player, covers target_look_point once back at pos_alert, cuffs a
-/// surrendered person, and shoots the enemy it is given until that enemy dies or surrenders.
+/// surrendered person, and shoots the enemy it is given, or a thief of the squad's list in sight,
+/// until that enemy dies or surrenders.
 /// </summary>
 public class swat_ai_controler : MonoBehaviour
 {
@@ -26,6 +27,9 @@ public class swat_ai_controler : MonoBehaviour
     public float fire_rate = 0.5f;
     public float turn_speed = 5;
     public float smoke_radius = 6;
+    public float view_distance = 15;
+    // Layers that block the view (walls); other colliders do not.
+    public LayerMask block_mask;
     door_sw_ctrl door_target;
     float next_shot;
 
@@ -33,6 +37,7 @@ public class swat_ai_controler : MonoBehaviour
     {
         if (dead) return;
         anim.SetFloat("speed", agent.velocity.magnitude);
+        if (!have_enemy && !aresting) find_enemy();
         if (have_enemy)
         {
             fight();
@@ -71,6 +76,24 @@ public class swat_ai_controler : MonoBehaviour
             next_shot = Time.time + fire_rate;
             anim.SetTrigger("fire");
             enemy_health.apply_damage("Hips", (enemy.transform.position - transform.position).normalized, enemy.transform.position, damage, gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Takes the first thief of brain.dozds that is alive, has not surrendered and is in sight.
+    /// </summary>
+    void find_enemy()
+    {
+        foreach (dozd_controler d in brain.dozds)
+        {
+            if (d != null && !d.GetComponent<health_npc>().dead && !d.arest_ctrl.taslim
+                && flat_distance(d.transform.position) <= view_distance
+                && !Physics.Linecast(transform.position + Vector3.up * 1.5f, d.transform.position + Vector3.up * 1.5f, block_mask))
+            {
+                enemy = d.gameObject;
+                have_enemy = true;
+                return;
+            }
         }
     }
 
@@ -118,6 +141,7 @@ public class swat_ai_controler : MonoBehaviour
         {
             yield return null;
         }
+        agent.isStopped = true;
         transform.rotation = pos.rotation;
         door.swat_ready[index] = true;
         door.chk_all_ready();

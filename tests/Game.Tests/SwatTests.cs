@@ -264,6 +264,7 @@ public class SwatTests : Level
         {
             d.pos_swat_left[i] = Obj("pos_swat_left" + i, d.transform);
             d.pos_swat_left[i].transform.localPosition = new Vector3(-1.5f, 0, -1 - 0.7f * i);
+            d.pos_swat_left[i].transform.localRotation = Quaternion.Euler(0, 90, 0);
             d.pos_swat_right[i] = Obj("pos_swat_right" + i, d.transform);
             d.pos_swat_right[i].transform.localPosition = new Vector3(1.5f, 0, -1 - 0.7f * i);
         }
@@ -412,7 +413,14 @@ public class SwatTests : Level
         Assert.DoesNotContain(true, door.swat_ready);
 
         Assert.True(Until(() => door.swat_ready.All(r => r), 8));
-        for (int i = 0; i < 4; i++) Assert.True(Flat(l.team[i].transform.position, door.pos_swat_left[i].transform.position) < 0.5f);
+        Vector3[] ready = l.team.Select(s => s.transform.position).ToArray();
+        Seconds(1);
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.True(Flat(l.team[i].transform.position, door.pos_swat_left[i].transform.position) <= 0.5f);
+            Assert.Equal(ready[i], l.team[i].transform.position);
+            Assert.True(Vector3.Angle(l.team[i].transform.forward, door.pos_swat_left[i].transform.forward) < 1);
+        }
         Assert.True(l.team[1].anim.GetBool("gun_off"));
         Assert.False(door.is_opened);
         Assert.True(Until(() => door.is_opened, 4));
@@ -587,26 +595,62 @@ public class SwatTests : Level
     }
 
     [Fact]
-    public void W3_teammate_under_fire_fights_back_and_his_death_ends_the_game()
+    public void W3_teammate_under_fire_fights_back_with_the_squad_and_his_death_ends_the_game()
     {
-        Raid l = Build(1);
+        Raid l = Build(2);
         l.player.transform.position = new Vector3(0, 0, -30);
         swat_ai_controler s = l.team[0];
         s.transform.position = Vector3.zero;
+        l.team[1].transform.position = new Vector3(4.5f, 0, 0);
         Person thief = Npc("dozd", new Vector3(0, 0, 10), true);
         thief.health.max_health = 500;
         thief.dozd.damage = 60;
         Frames(2);
         Assert.Same(s.gameObject, thief.dozd.enemy);
+        Assert.False(l.team[1].have_enemy);
 
         Assert.True(Until(() => s.have_enemy, 3));
         Assert.Same(thief.root, s.enemy);
         Assert.Equal(new[] { thief.dozd }, l.brain.dozds);
+        // The second officer, never shot at, takes on the thief the squad now knows of.
+        Frames(1);
+        Assert.Same(thief.root, l.team[1].enemy);
+        Assert.True(Until(() => l.team[1].anim.GetBool("fire"), 1));
         Assert.True(Until(() => l.ui.panel_game_over.activeSelf, 3));
         Assert.True(thief.health.health < 500 && !thief.health.dead);
-        Assert.True(s.dead && !s.agent.enabled && !s.anim.enabled);
+        Assert.Contains(l.team, m => m.dead && !m.agent.enabled && !m.anim.enabled);
         Assert.Equal("یکی از نیروها کشته شد!", l.ui.txt_game_over.text);
         Assert.True(l.player.dead);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void W3_officer_takes_a_listed_thief_only_in_sight_alive_and_not_surrendered()
+    {
+        Raid l = Build(1);
+        l.player.transform.position = new Vector3(0, 0, -30);
+        swat_ai_controler s = l.team[0];
+        s.transform.position = Vector3.zero;
+        s.block_mask = 1 << 9;
+        GameObject wall = Obj("wall");
+        wall.layer = 9;
+        wall.transform.position = new Vector3(0, 1.5f, 5);
+        wall.AddComponent<BoxCollider>().size = new Vector3(2, 3, 0.2f);
+        Person a = Npc("dozd_a", new Vector3(0, 0, 10), true);
+        Person b = Npc("dozd_b", new Vector3(4, 0, 6), true);
+        a.dozd.view_distance = b.dozd.view_distance = 1;
+        l.brain.dozds.Add(a.dozd);
+        l.brain.dozds.Add(b.dozd);
+        b.dozd.taslim();
+        Frames(10);
+        Assert.False(s.have_enemy);
+
+        Object.Destroy(wall);
+        Frames(2);
+        Assert.Same(a.root, s.enemy);
+        Assert.True(Until(() => a.health.dead, 3));
+        Frames(10);
+        Assert.False(s.have_enemy);
         Assert.Empty(Engine.exceptions);
     }
 
