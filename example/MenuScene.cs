@@ -105,15 +105,18 @@ public class MenuScene
         m.profile_post1 = new PostProcessingProfile { name = "post" };
         m.profile_post2 = new PostProcessingProfile { name = "super_post" };
         s.Btn("settings", m.ui_menu.transform, m.setting);
+        s.Btn("settings_back", settings, m.setting);
         s.Btn("auto_detect", settings, m.auto_detect);
 
         m.panel_about = Obj("panel_about", canvas, false);
         s.Btn("about", m.ui_menu.transform, m.open_panel_about);
+        s.Btn("about_back", m.panel_about.transform, m.open_panel_about);
         m.support_panel = Obj("support_panel", canvas, false);
         m.inpt_system = Ui<InputField>("inpt_system", m.support_panel.transform);
         m.btn_get_data = s.Btn("getdata", m.support_panel.transform, m.get_data_func);
         m.txt_msg_support = Ui<Text>("txt_msg_support", m.support_panel.transform);
         s.Btn("support", m.ui_menu.transform, m.open_support);
+        s.Btn("support_back", m.support_panel.transform, m.open_support);
         m.keyc = "";
 
         m.panel_video = Obj("panel_video", canvas, false);
@@ -176,6 +179,7 @@ public class MenuScene
         t.msgpanel = Obj("msgpanel", canvas, false);
         t.msgallpanel = Obj("msgallpanel", canvas, false);
         t.btn_addtikwithvideo = s.Btn("video_ad", m.ui_menu.transform, t.chknetforvideo);
+        s.Btn("isee", t.msgallpanel.transform, t.isee);
         return s;
     }
 
@@ -186,10 +190,14 @@ public class MenuScene
         return t;
     }
 
-    /// <summary>Presses a button the way a tap does: its onClick runs; a toggle's tap flips it.</summary>
-    public void Press(string name)
+    /// <summary>Presses a button the way a tap does: its onClick runs; a toggle's tap flips it. A hidden or
+    /// non-interactable one can't be tapped: nothing runs and the answer is false.</summary>
+    public bool Press(string name)
     {
-        if (toggles.TryGetValue(name, out Toggle t)) t.isOn = !t.isOn;
+        Selectable target = toggles.TryGetValue(name, out Toggle t) ? t : (Selectable)buttons[name];
+        if (!target.gameObject.activeInHierarchy || !target.interactable) return false;
+        if (t != null) t.isOn = !t.isOn;
         else buttons[name].onClick.Invoke();
+        return true;
     }
 }

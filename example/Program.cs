@@ -29,8 +29,14 @@ public static class Program
             }
             Console.WriteLine("> press " + button);
             int loads = SceneManager.requested.Count, urls = Application.openedUrls.Count, intents = AndroidJavaObject.log.Count;
-            scene.Press(button);
-            Run(60, () => SceneManager.requested.Count > loads || Application.quitRequested);
+            int frames = (int)((scene.menu ? scene.menu.timer_cinematic_first + 1 : 2) / Frame);
+            if (!scene.Press(button))
+            {
+                Console.WriteLine("  " + button + " can't be tapped: it is hidden or not interactable");
+                continue;
+            }
+            // Long enough for the menu's own timers (the cinematic's) to end.
+            Run(frames, () => SceneManager.requested.Count > loads || Application.quitRequested);
             Engine.RunFrames(5, Frame);
             Show(scene);
             foreach (string s in SceneManager.requested.Skip(loads)) Console.WriteLine("  scene asked to load: " + s + (scene.menu.txtloadingpercent.text != "" ? "  (" + scene.menu.txtloadingpercent.text + ")" : ""));
@@ -42,13 +48,14 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Runs frames paced to real time, as a phone would, so that server replies land on the frames they belong to.</summary>
+    /// <summary>Runs frames, the first two seconds paced to real time, as a phone would, so that server replies land on
+    /// the frames they belong to; the rest run at once.</summary>
     static void Run(int frames, Func<bool> done)
     {
         for (int i = 0; i < frames && !done(); i++)
         {
             Engine.RunFrames(1, Frame);
-            System.Threading.Thread.Sleep((int)(Frame * 1000));
+            if (i < 60) System.Threading.Thread.Sleep((int)(Frame * 1000));
         }
     }
 
@@ -61,6 +68,9 @@ public static class Program
             m.toggle_post_manully_img, m.toggle_superfast_texture, m.toggle_superfast_light }.Select(t => t.name.Replace("toggle_", "") + "=" + (t.isOn ? "on" : "off"))));
         Console.WriteLine("  quality level: " + QualitySettings.GetQualityLevel() + "  camera effects: " +
             string.Join(", ", s.cam.GetComponents<Behaviour>().Where(b => !(b is Camera)).Select(b => b.GetType().Name + "=" + (b.enabled ? "on" : "off"))));
+        Console.WriteLine("  music volume: " + m.snd_main.volume + (m.vid_player.isPlaying ? "  video playing: " + m.vid_player.clip.name : ""));
+        Console.WriteLine("  materials: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Renderer>().SelectMany(r => r.sharedMaterials).Select(x => x.name + "=" + x.shader.name)));
+        Console.WriteLine("  lights on: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Light>().Select(l => l.name)));
         int page = Array.FindIndex(m.helps, h => h.activeSelf);
         Console.WriteLine("  help: " + (m.panel_help.activeSelf ? "page " + (page + 1) + " of " + m.helps.Length : "closed"));
         foreach (GameObject panel in new[] { m.setting_panel, m.support_panel, m.panel_about, m.panel_video, m.panel_select_mission, s.tapsel.internetnotfound, s.tapsel.updateavaibl_panel, s.tapsel.msgpanel, s.tapsel.msgallpanel, s.news.panel_news })

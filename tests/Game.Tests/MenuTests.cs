@@ -15,6 +15,7 @@ public class MenuTests : Scene
         Assert.Equal(1, PlayerPrefs.GetInt("first_setting_geraphic"));
         Assert.True(s.menu.panel_help.activeSelf && s.menu.helps[0].activeSelf);
         Assert.True(s.cam.GetComponent<BeautifyEffect.Beautify>().enabled);
+        Assert.False(s.Press("videos") || s.Press("select_level"));
 
         s.menu.toggle_bloom.isOn = true;
         PlayerPrefs.SetInt("lvl_loading", 4);
@@ -182,12 +183,14 @@ public class MenuTests : Scene
 
         s.Press("about");
         Assert.True(s.menu.panel_about.activeSelf && !s.menu.ui_menu.activeSelf);
-        s.Press("about");
+        s.Press("about_back");
         Assert.True(!s.menu.panel_about.activeSelf && s.menu.ui_menu.activeSelf);
 
         string[] layouts = { "base0", "base11", "fight4", "swatedit11", "kimarthedit2" };
         foreach (string k in layouts) PlayerPrefs.SetString(k, "120*-40");
+        s.Press("settings");
         s.Press("reset_hud");
+        s.Press("settings_back");
         Assert.DoesNotContain(layouts, PlayerPrefs.HasKey);
 
         s.Press("exit");

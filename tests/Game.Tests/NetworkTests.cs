@@ -197,7 +197,7 @@ public class NetworkTests : Scene
         s.Press("support");
         s.Press("telegram");
         s.Press("instagram");
-        s.Press("support");
+        s.Press("support_back");
         s.Press("news");
         s.Press("news_telegram");
         s.Press("news_instagram");
@@ -234,7 +234,7 @@ public class NetworkTests : Scene
         Serve("--version", "1.0", "--msg", "Thanks for playing");
         MenuScene s = MenuScene.Build();
         Assert.True(Wait(() => s.tapsel.msgallpanel.activeSelf && s.tapsel.pmsg));
-        s.tapsel.isee();
+        s.Press("isee");
         Assert.False(s.tapsel.msgallpanel.activeSelf);
         Assert.True(Wait(() => Served("isee").Any(l => l.EndsWith("ok"))));
 
