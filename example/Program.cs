@@ -29,14 +29,13 @@ public static class Program
             }
             Console.WriteLine("> press " + button);
             int loads = SceneManager.requested.Count, urls = Application.openedUrls.Count, intents = AndroidJavaObject.log.Count;
-            int frames = (int)((scene.menu ? scene.menu.timer_cinematic_first + 1 : 2) / Frame);
             if (!scene.Press(button))
             {
                 Console.WriteLine("  " + button + " can't be tapped: it is hidden or not interactable");
                 continue;
             }
             // Long enough for the menu's own timers (the cinematic's) to end.
-            Run(frames, () => SceneManager.requested.Count > loads || Application.quitRequested);
+            Run((int)((scene.menu.timer_cinematic_first + 1) / Frame), () => SceneManager.requested.Count > loads || Application.quitRequested);
             Engine.RunFrames(5, Frame);
             Show(scene);
             foreach (string s in SceneManager.requested.Skip(loads)) Console.WriteLine("  scene asked to load: " + s + (scene.menu.txtloadingpercent.text != "" ? "  (" + scene.menu.txtloadingpercent.text + ")" : ""));
