@@ -180,6 +180,7 @@ public class MenuScene
         t.msgallpanel = Obj("msgallpanel", canvas, false);
         t.btn_addtikwithvideo = s.Btn("video_ad", m.ui_menu.transform, t.chknetforvideo);
         s.Btn("isee", t.msgallpanel.transform, t.isee);
+        s.Btn("addview", m.ui_menu.transform, t.addview);
         return s;
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using TapsellSDK;
 
 /// <summary>
 /// The start: builds the main-menu scene on the engine stand-in, runs frames, prints what the menu shows, then
@@ -28,7 +29,7 @@ public static class Program
                 return 2;
             }
             Console.WriteLine("> press " + button);
-            int loads = SceneManager.requested.Count, urls = Application.openedUrls.Count, intents = AndroidJavaObject.log.Count;
+            int loads = SceneManager.requested.Count, urls = Application.openedUrls.Count, intents = AndroidJavaObject.log.Count, ads = Tapsell.log.Count;
             if (!scene.Press(button))
             {
                 Console.WriteLine("  " + button + " can't be tapped: it is hidden or not interactable");
@@ -41,6 +42,7 @@ public static class Program
             foreach (string s in SceneManager.requested.Skip(loads)) Console.WriteLine("  scene asked to load: " + s + (scene.menu.txtloadingpercent.text != "" ? "  (" + scene.menu.txtloadingpercent.text + ")" : ""));
             foreach (string u in Application.openedUrls.Skip(urls)) Console.WriteLine("  opened address: " + u);
             foreach (string u in AndroidJavaObject.log.Skip(intents).Where(l => l.StartsWith("startActivity"))) Console.WriteLine("  " + u);
+            foreach (string a in Tapsell.log.Skip(ads)) Console.WriteLine("  ad service: " + a);
             if (Application.quitRequested) Console.WriteLine("  the game quit");
         }
         PlayerPrefs.Save();

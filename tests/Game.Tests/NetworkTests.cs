@@ -260,9 +260,9 @@ public class NetworkTests : Scene
         Assert.Contains(Tapsell.log.Skip(before), l => l.StartsWith("showAd YOUR_TAPSELL_REWARDED_ZONE_ID"));
 
         before = Tapsell.log.Count;
-        for (int i = 0; i < 3; i++) s.tapsel.addview();
+        for (int i = 0; i < 3; i++) s.Press("addview");
         Assert.DoesNotContain(Tapsell.log.Skip(before), l => l.StartsWith("showAd"));
-        s.tapsel.addview();
+        s.Press("addview");
         Assert.Contains(Tapsell.log.Skip(before), l => l.StartsWith("showAd YOUR_TAPSELL_INTERSTITIAL_ZONE_ID"));
         Assert.Empty(Engine.exceptions);
     }
