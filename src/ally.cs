@@ -49,7 +49,6 @@ public class ally : MonoBehaviour {
         if (snd_taslim != null && (!src_dialuge.isPlaying)) {
             src_dialuge.clip = snd_taslim[Random.Range(0, snd_taslim.Length)];
             src_dialuge.PlayDelayed(Random.Range(1f, 2f));
-            src_dialuge.Play();
         }
         arest_ctrl.taslim = true;
         yield return new WaitForSeconds(3);
@@ -64,11 +63,11 @@ public class ally : MonoBehaviour {
         anim.SetBool("arest", true);
     }
     /// <summary>
-    /// Ignored while surrendered, arrested, or already playing the current smoke clip, so the loop
-    /// is not restarted each call.
+    /// Ignored while surrendered, arrested, or already smoked, so the loop is not restarted each
+    /// call.
     /// </summary>
     public void smoked() {
-        if (!arest_ctrl.taslim && (!arest_ctrl.arested) && (src_dialuge.clip != snd_smoked)) {
+        if (!arest_ctrl.taslim && (!arest_ctrl.arested) && (!is_smoked)) {
             is_smoked = true;
             anim.SetBool("is_smoked", true);
             // A new smoke clip is picked each time, and it becomes the clip compared against in

@@ -91,15 +91,14 @@ public class boxer_ctrl : MonoBehaviour
                 if (!(anim.GetCurrentAnimatorStateInfo(0).IsName("headhit")))
                 {
                     float movement = move;
-                    Vector3 movement_v = new Vector3(0, 0, movement);
-                    movement_v = movement_v.normalized * speed * Time.deltaTime;
-                    // The move is applied before the 3 unit check below, so that check only
-                    // changes the animation speed, not the position.
-                    rb.MovePosition(transform.position + transform.TransformDirection(movement_v));
+                    // Within 3 units the boss stops advancing: both the move and the animation speed.
                     if (Vector3.Distance(target.transform.position, transform.position) < 3 && movement > 0)
                     {
                         movement = 0;
                     }
+                    Vector3 movement_v = new Vector3(0, 0, movement);
+                    movement_v = movement_v.normalized * speed * Time.deltaTime;
+                    rb.MovePosition(transform.position + transform.TransformDirection(movement_v));
                     float speed_anim = movement;
                     if (speed_anim > 0) speed_anim = 1;
                     if (speed_anim < 0) speed_anim = -1;
@@ -164,15 +163,14 @@ public class boxer_ctrl : MonoBehaviour
     public void d_on()
     {
         Debug.Log("d on");
-        // Name aside, d_on clears defenceable, and d_off sets it, so damage is blocked only after
-        // the guard's d_off event.
-        defenceable = false;
+        // The guard's d_on event raises the block and its d_off event lowers it.
+        defenceable = true;
     }
     public void d_off()
     {
         Debug.Log("d off");
         anim.SetBool("defence", false);
-        defenceable = true;
+        defenceable = false;
     }
 
     public void punching() {

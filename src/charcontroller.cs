@@ -106,6 +106,7 @@ public class charcontroller : MonoBehaviour
     public bool normal_war = true;
 
     IEnumerator timer_left;
+    IEnumerator courtin_cam_walk, courtin_timer_hit;
     public float timer_weapon_left = 12;
     public bool is_shooting;
     public bool is_reloading;
@@ -521,8 +522,10 @@ public class charcontroller : MonoBehaviour
     {
         if (!aim)
         {
-            StopCoroutine(chngpos_cam_to_walk());
-            StartCoroutine(chngpos_cam_to_walk());
+            if (courtin_cam_walk != null)
+                StopCoroutine(courtin_cam_walk);
+            courtin_cam_walk = chngpos_cam_to_walk();
+            StartCoroutine(courtin_cam_walk);
         }
 
     }
@@ -653,12 +656,6 @@ public class charcontroller : MonoBehaviour
         {
             nm_gun = 1;
 
-            // While the ak47 is selected, these default-gun fields hold 30, because manualreload2
-            // uses kheshab_count_defualt as the ak47 magazine limit. Each call also refills the
-            // loaded count without drawing from allammo_defualt.
-            kheshab_count_defualt = 30;
-            cr_ammo_defualt = 30;
-
             ui.show_ak47_gun_ammo(cr_ammo_ak47);
         }
         else
@@ -666,7 +663,6 @@ public class charcontroller : MonoBehaviour
             nm_gun = 0;
 
             kheshab_count_defualt = 10;
-            cr_ammo_defualt = 10;
             ui.show_defualt_gun_ammo(cr_ammo_defualt);
         }
 
@@ -798,7 +794,8 @@ public class charcontroller : MonoBehaviour
         gun_idle_defualt_model.SetActive(true);
         gun_ak47_war_model.SetActive(false);
 
-        StopCoroutine(timer_weapon_left_enum());
+        if (timer_left != null)
+            StopCoroutine(timer_left);
         ui.show_defualt_gun_ammo(cr_ammo_defualt);
     }
     IEnumerator timer_weapon_left_enum()
@@ -868,8 +865,9 @@ public class charcontroller : MonoBehaviour
             else
             {
                 // When act is false, manualreload clears is_shooting, so the loop exits after this
-                // pass.
+                // pass; while act is set it waits a frame and tries again.
                 manualreload();
+                yield return null;
             }
         }
 
@@ -1068,6 +1066,7 @@ public class charcontroller : MonoBehaviour
             else
             {
                 manualreload2();
+                yield return null;
             }
         }
         can_shoot = true;
@@ -1102,9 +1101,7 @@ public class charcontroller : MonoBehaviour
         if (!act)
         {
             stopshooting2();
-            // The ak47 count is compared with kheshab_count_defualt here. That is why swich_weapon
-            // sets that field to 30 while the ak47 is selected.
-            if (allammo_ak47 / kheshab_count_ak47 > 0 && cr_ammo_ak47 < kheshab_count_defualt && allammo_ak47 > 0)
+            if (allammo_ak47 / kheshab_count_ak47 > 0 && cr_ammo_ak47 < kheshab_count_ak47 && allammo_ak47 > 0)
             {
                 anim.SetTrigger("reload");
                 if (allammo_ak47 >= kheshab_count_ak47)
@@ -1257,7 +1254,7 @@ public class charcontroller : MonoBehaviour
             get_gun = false;
             anim.SetBool("weapon", get_gun);
         }
-        if (blend == 1)
+        if (blend > 0)
         {
             anim.SetLayerWeight(1, 0);
         }
@@ -1290,7 +1287,7 @@ public class charcontroller : MonoBehaviour
         cam.GetComponent<camera_shaking>().ShakeCamera(1, 0.2f);
         yield return new WaitForSeconds(1);
         anim.SetBool("kick", false);
-        if (blend == 1)
+        if (blend > 0)
         {
             anim.SetLayerWeight(1, 0.8f);
         }
@@ -1366,8 +1363,10 @@ public class charcontroller : MonoBehaviour
                 // health 750, the alpha is 0.25.
                 healt_count = (maxhealth - health) / maxhealth;
                 chkjoon = healt_count;
-                StopCoroutine(timer_hit());
-                StartCoroutine(timer_hit());
+                if (courtin_timer_hit != null)
+                    StopCoroutine(courtin_timer_hit);
+                courtin_timer_hit = timer_hit();
+                StartCoroutine(courtin_timer_hit);
 
                 joon.color = new Color(joon.color.r, joon.color.g, joon.color.b, chkjoon);
             }

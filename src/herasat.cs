@@ -52,6 +52,7 @@ public class herasat : MonoBehaviour
 
 
     public IEnumerator courtin_run;
+    public IEnumerator courtin_act;
     public float force_power=5000f;
 
 	void Start () {
@@ -123,7 +124,7 @@ public class herasat : MonoBehaviour
 							Vector3 dirr2 = myhead.transform.position-target_head.transform.position;
 							float ang2 = Vector3.Angle(transform.forward,dirr2);
 							if(ang2>150 && ang2<178 && can_throw_knife==true) {
-                                StartCoroutine(throw_knife());
+                                StartCoroutine(courtin_act=throw_knife());
 								
 							} else {
 								Vector3 lookVector = target.transform.position - transform.position;
@@ -142,7 +143,7 @@ public class herasat : MonoBehaviour
 							
 						}
                         } else {
-                            StartCoroutine(get_knife());
+                            StartCoroutine(courtin_act=get_knife());
                         }
 						
 					}				
@@ -157,9 +158,9 @@ public class herasat : MonoBehaviour
 						// angle; otherwise it keeps walking to line up.
 						if(ang>85 && ang<135 && in_act==false) {
                             if(knife_model_in_hand.activeInHierarchy) {
-                                StartCoroutine(attack_knife());
+                                StartCoroutine(courtin_act=attack_knife());
                             } else {
-                                StartCoroutine(get_knife());
+                                StartCoroutine(courtin_act=get_knife());
                             }
                             
 						} else {
@@ -211,6 +212,7 @@ public class herasat : MonoBehaviour
         yield return new WaitForSeconds(1f);
         target.zombi=null;
         target.zombi_btn_active();
+        courtin_run=null;
 
         StartCoroutine(punch());
     }
@@ -334,8 +336,11 @@ public class herasat : MonoBehaviour
      /// </summary>
      public void damage(string name,Vector3 dir,Vector3 point,float dmg,bool kick = false) {
          if(dead==false && is_kicked==false) {
-             if(want_runing==true) {
+             if(courtin_run!=null) {
                  StopCoroutine(courtin_run);
+                 courtin_run=null;
+                 target.zombi=null;
+                 target.zombi_btn_active();
                  agent.isStopped=false;
                  agent.SetDestination(target.transform.position); 
                  anim.SetBool("run",false);
@@ -376,6 +381,7 @@ public class herasat : MonoBehaviour
             anim.SetBool("punch",false);
             anim.SetBool("what",false);
             anim.SetBool("kick",true);
+            if(courtin_act!=null) StopCoroutine(courtin_act);
             // A kick pushes the body backward with a large fixed force.
             GetComponent<Rigidbody>().AddForceAtPosition(transform.forward*-110000,transform.position);
 

@@ -94,9 +94,9 @@ public class kiomarth_controller : MonoBehaviour
 
                 Vector3 v = new Vector3(0, 0, 0);
 
-                // This is true for any joystick input. While is_runing is set, run() toggles it
-                // off, so running ends on the first moving physics step.
-                if (Vector3.Distance(direction, v) > 0)
+                // This is true with the stick let go. While is_runing is set, run() toggles it
+                // off, so running ends when the player stops moving.
+                if (Vector3.Distance(direction, v) == 0)
                 {
                     if (is_runing)
                     {

@@ -106,17 +106,17 @@ public class tps_fight : MonoBehaviour {
     }
 
     /// <summary>
-    /// defenceable true means blocking; d_on opens the window where hits land.
+    /// defenceable true means blocking; d_on raises the guard and d_off lowers it.
     /// </summary>
     public void d_on()
     {
-        defenceable = false;
+        defenceable = true;
     }
 
     public void d_off()
     {
         anim.SetBool("defence", false);
-        defenceable = true;
+        defenceable = false;
     }
     public void punching()
     {

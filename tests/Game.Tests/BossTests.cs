@@ -151,6 +151,7 @@ public class BossTests : Level
         Assert.True(Until(() => h.want_runing && h.in_act && !h.anim.GetBool("run") && ui.btn_kick.activeSelf, 6));
         ui.kick();
         Assert.True(Until(() => h.is_kicked, 1));
+        Assert.Null(player.zombi);
         Assert.True(h.anim.GetBool("kick"));
         Assert.Equal(50, h.health);
         Assert.Equal(player.maxhealth, player.health);
@@ -171,6 +172,36 @@ public class BossTests : Level
         Assert.False(h.base_colider.enabled);
         Assert.Equal(h.snd_dead, h.src_effect.clip);
         Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void E2_a_kick_cuts_the_guards_throw_short()
+    {
+        Random.InitState(1);
+        Armed();
+        Wall();
+        herasat h = Guard(6);
+        Assert.True(Until(() => h.anim.GetBool("throw_knife"), 20));
+        h.damage("sss", Vector3.forward, Vector3.forward, 10, true);
+        Seconds(1);
+        Assert.True(h.is_kicked);
+        Assert.Null(GameObject.Find("knife(Clone)"));
+        Assert.Equal(1, h.number_knife);
+    }
+
+    [Fact]
+    public void E2_a_shot_after_the_guards_sprint_leaves_its_next_action_running()
+    {
+        Random.InitState(1);
+        Armed();
+        Wall();
+        herasat h = Guard(6);
+        h.number_knife = 0;
+        Assert.True(Until(() => h.want_runing, 5));
+        Assert.True(Until(() => h.anim.GetBool("get_knife"), 10));
+        h.damage("sss", Vector3.forward, Vector3.forward, 10);
+        Assert.True(h.in_act && h.want_runing);
+        Assert.False(h.anim.GetBool("walk"));
     }
 
     // ---------------------------------------------------------------- the stealth player
@@ -346,7 +377,7 @@ public class BossTests : Level
         Assert.True(k.anim.GetFloat("speed") > 0.9f);
         Assert.True(Until(() => cam.localPosition.z < -3.9f, 2));
 
-        // Crouched it creeps at its crouch speed. Run only switches the run animation: crouching ends it, and so does the stick.
+        // Crouched it creeps at its crouch speed. Run only switches the run animation: crouching ends it, and so does letting go of the stick.
         ui.crouch();
         Vector3 start = p.position;
         Frames(15);
@@ -360,13 +391,15 @@ public class BossTests : Level
         Assert.False(k.is_runing || k.anim.GetBool("run"));
         Assert.True(k.is_crouching);
         ui.crouch();
-        ui.run();
         ui.joy1.OnPointerDown(At(200, 250));
+        ui.run();
+        Frames(15);
+        Assert.True(k.is_runing);
+        ui.joy1.OnPointerUp(At(200, 250));
         Frames(1);
         Assert.False(k.is_runing);
 
         // A drag across the touch field turns the camera 30 degrees; the stick now walks along the camera.
-        ui.joy1.OnPointerUp(At(200, 250));
         Input.mousePosition = new Vector3(1500, 500, 0);
         ui.touch_field.OnPointerDown(At(1500, 500));
         for (int i = 1; i <= 10; i++)
@@ -698,5 +731,43 @@ public class BossTests : Level
         baseUi.joymovement.OnPointerUp(At(200, 250));
         Assert.True(player.transform.position.z > start.z);
         Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void E5_a_raised_guard_blocks_punches_until_it_is_lowered()
+    {
+        boxer_ctrl b = Add<boxer_ctrl>("boxer");
+        b.anim = b.gameObject.AddComponent<Animator>();
+        b.src = Src(b);
+        b.healthbar = Add<Image>("boxer_health");
+        b.health = b.max_health;
+        b.damage_robero = 100;
+        mylord body = b.gameObject.AddComponent<mylord>();
+        body.boxer = b;
+        boxer_anim_handler clips = b.gameObject.AddComponent<boxer_anim_handler>();
+        clips.player = b;
+        b.defence();
+        clips.d_on();
+        body.hit();
+        Assert.Equal(b.max_health, b.health);
+        clips.d_off();
+        body.hit();
+        Assert.Equal(b.max_health - 100, b.health);
+
+        // The player's fighter guards the same way.
+        tps_fight f = Add<tps_fight>("fighter");
+        f.anim = f.gameObject.AddComponent<Animator>();
+        f.src = Src(f);
+        f.health = 500;
+        f.damage_robero = 100;
+        anim_handler own = f.gameObject.AddComponent<anim_handler>();
+        own.player = f;
+        f.defence();
+        own.d_on();
+        f.hit();
+        Assert.Equal(500, f.health);
+        own.d_off();
+        f.hit();
+        Assert.Equal(400, f.health);
     }
 }

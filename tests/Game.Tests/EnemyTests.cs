@@ -281,6 +281,44 @@ public class EnemyTests : Level
     }
 
     [Fact]
+    public void P2_fire_held_on_an_empty_magazine_during_an_action_waits_and_reloads_after_it()
+    {
+        BuildPlayer();
+        Frames(2);
+        pc.shooting();
+        Frames(1);
+        pc.cr_ammo_defualt = 0;
+        pc.act = true;
+        Assert.True(System.Threading.Tasks.Task.Run(() => { pc.shooting(); Frames(5); }).Wait(5000));
+        Assert.False(pc.is_reloading);
+        pc.act = false;
+        Assert.True(Until(() => pc.is_reloading, 1));
+        Assert.Equal((10, 290), (pc.cr_ammo_defualt, pc.allammo_defualt));
+        Assert.True(Until(() => !pc.is_reloading && !pc.is_shooting, 4));
+
+        pc.change_to_ak47();
+        pc.cr_ammo_ak47 = 0;
+        pc.act = true;
+        Assert.True(System.Threading.Tasks.Task.Run(() => { pc.shooting(); Frames(5); }).Wait(5000));
+        pc.act = false;
+        Assert.True(Until(() => pc.is_reloading, 1));
+        Assert.Equal((30, 30), (pc.cr_ammo_ak47, pc.allammo_ak47));
+    }
+
+    [Fact]
+    public void P2_switching_back_to_the_pistol_cancels_its_holster_timer()
+    {
+        BuildPlayer();
+        Frames(2);
+        pc.shooting();
+        Frames(1);
+        pc.aiming();
+        pc.change_to_normal_weapon();
+        Seconds(13);
+        Assert.False(pc.get_gun || pc.gun_defualt_war_model.activeSelf);
+    }
+
+    [Fact]
     public void P3_player_hurt_to_zero_dies_game_over_shows_restart_and_exit_load_their_scenes()
     {
         SceneManager.SetActive("level");

@@ -535,6 +535,21 @@ public class SwatTests : Level
     }
 
     [Fact]
+    public void W3_a_hostage_smoked_again_after_the_smoke_wears_off_coughs_again()
+    {
+        Raid l = Build();
+        Person h = Npc("gerogan", new Vector3(1.5f, 0, 8), false);
+        Frames(2);
+        l.ui.drop_smoke();
+        l.events.smoke();
+        Seconds(28);
+        Assert.False(h.ally.is_smoked || h.src.isPlaying);
+        l.ui.drop_smoke();
+        l.events.smoke();
+        Assert.True(h.ally.is_smoked && h.anim.GetBool("is_smoked") && h.src.isPlaying && h.src.loop);
+    }
+
+    [Fact]
     public void W3_thieves_fight_one_is_shot_down_smoke_surrender_and_arrest_then_a_dead_hostage_ends_the_game()
     {
         Raid l = Build();
