@@ -71,7 +71,7 @@ public class cinematic_trailer : MonoBehaviour
         yield return new WaitForSeconds(2f);
         roise.SetBool("run", false);
         camera2.SetActive(true);
-        // camera4 stays active here; later switches never turn it off.
+        camera4.SetActive(false);
         camera1.SetActive(false);
 
         yield return new WaitForSeconds(timer5);

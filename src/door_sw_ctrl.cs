@@ -406,6 +406,8 @@ public class door_sw_ctrl : MonoBehaviour
         }
         // <----------------------------------------------->
         //  start_bang and clear room
+        // The small opening may still be turning (is_used); the full open waits for it.
+        while (is_used) yield return null;
         if (door_taki == false)
         {
             if(vorodi == false)

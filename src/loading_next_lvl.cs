@@ -23,7 +23,7 @@ public class loading_next_lvl : MonoBehaviour
     /// </summary>
     public void Starter()
     {
-        if (ui == null)
+        if (ui == null && GameObject.FindGameObjectWithTag("ui") != null)
         {
             ui = GameObject.FindGameObjectWithTag("ui").GetComponent<uictrl>();
         }

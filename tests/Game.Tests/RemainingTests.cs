@@ -69,6 +69,26 @@ public class RemainingTests : Level
         Assert.Empty(Engine.exceptions);
     }
 
+    [Fact]
+    public void C2_trailer_turns_camera4_off_when_it_cuts_back_to_camera2()
+    {
+        cinematic_trailer t = Add<cinematic_trailer>("trailer");
+        t.farmande = Add<farmande>("farmande1");
+        t.farmande.anim = t.farmande.gameObject.AddComponent<Animator>();
+        t.timer1 = t.timer2 = t.timer3 = t.timer4 = t.timer5 = 1;
+        t.camera1 = Obj("camera1");
+        t.camera2 = Obj("camera2");
+        t.camera3 = Obj("camera3", null, false);
+        t.camera4 = Obj("camera4", null, false);
+        t.wheels = new[] { Add<Animator>("wheel1"), Add<Animator>("wheel2") };
+        t.roise = Add<Animator>("roise");
+
+        Assert.True(Until(() => t.camera4.activeSelf, 6));
+        Assert.True(Until(() => t.camera2.activeSelf, 3));
+        Assert.False(t.camera4.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
     // ---------------------------------------------------------------- C2: the level-3 chest
 
     class Level3

@@ -466,6 +466,22 @@ public class SaveTests : Level
     }
 
     [Fact]
+    public void C1_loader_with_no_ui_tagged_object_still_closes_the_stealth_hud_and_loads()
+    {
+        kiomarth_controller k = Stealth();
+        k.ui.tag = "Untagged";
+        loading_next_lvl loader = Loader(47);
+        Frames();
+
+        loader.Starter();
+        Assert.False(k.ui.panel_action.activeSelf);
+        Assert.True(k.iseecutescne);
+        Assert.True(Until(() => SceneManager.requested.Count > 0, 9));
+        Assert.Equal(new[] { "#47" }, SceneManager.requested);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void C1_go_to_next_loads_its_scene_only_for_its_tag_and_automovetoscne_loads_49_when_it_starts()
     {
         GameObject door = Trigger("go_to_next", new Vector3(0, 0, 10));

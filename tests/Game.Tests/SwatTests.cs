@@ -476,6 +476,27 @@ public class SwatTests : Level
     }
 
     [Fact]
+    public void W2_gas_breach_with_an_enemy_in_sight_opens_the_door_fully_after_the_small_opening()
+    {
+        Raid l = Build();
+        door_sw_ctrl door = Door("door", new Vector3(0, 0, 4));
+        door.hit_left = true;
+        door.use_gas = true;
+        Person thief = Npc("dozd", door.room_pos_left.transform.position, true);
+        thief.health.max_health = 100000;
+        l.brain.dozds.Add(thief.dozd);
+        Frames(2);
+        Assert.True(l.team[0].have_enemy);
+
+        door.swat_team = l.team;
+        door.start_bang_clear();
+        Assert.True(Until(() => door.is_opened, 2));
+        Seconds(1.5f);
+        Assert.True(Quaternion.Angle(door.door_left.localRotation, Quaternion.Euler(0, 90, 0)) < 5);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void W2_squad_goes_to_the_aim_point_covers_the_next_and_follows()
     {
         Raid l = Build();
