@@ -51,7 +51,7 @@ public class door_karti_timer : MonoBehaviour
         player.src_dialuge.clip = snd_dialuge;
         player.src_dialuge.Play();
         card.SetActive(true);
-        // Spawns are attempted at once and every 10s.
+        // Spawns are attempted at once and every 10s until the countdown ends.
         InvokeRepeating("create_zombie", 0, 10);
         // Counts whole seconds down; e.g. timer1 = 75 shows "1:14" after the first tick, and the
         // text has no zero-padding for seconds.
@@ -71,6 +71,7 @@ public class door_karti_timer : MonoBehaviour
             }  
             player.ui.timer1.SetActive(true);                     
         }
+        CancelInvoke("create_zombie");
         src.clip = snd_load;
         src.Play();
         player.ui.timer1.SetActive(false);

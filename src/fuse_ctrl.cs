@@ -94,20 +94,21 @@ public class fuse_ctrl : MonoBehaviour
 
 
     /// <summary>
-    /// The fuse's own turn already runs chkanswer; the action sound is played after that check.
+    /// The fuse's own turn runs chkanswer; the action sound is played before it, so a solving turn's
+    /// solved sound is not cut off.
     /// </summary>
     public void turn_left()
     {
-        fuse_selected.turn_left();
-
         correct();
+
+        fuse_selected.turn_left();
     }
 
     public void turn_right()
     {
-        fuse_selected.turn_right();
-
         correct();
+
+        fuse_selected.turn_right();
     }
 
 
