@@ -446,6 +446,7 @@ public class cv_kiomarth : MonoBehaviour
             setting_panel.SetActive(true);
             panel_action.SetActive(false);
             panel_sound.SetActive(false);
+            if (panel_customize.activeInHierarchy) Time.timeScale = 1;
             panel_customize.SetActive(false);
                 getgraphic();
         }
@@ -453,14 +454,14 @@ public class cv_kiomarth : MonoBehaviour
     public void getgraphic()
     {
 
-        // "quality" defaults to 0 when unset, which also indexes btn_geraphic_lvl, so that array
-        // must cover every stored level.
-        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality"));
+        // "quality" defaults to the current level when unset; it also indexes btn_geraphic_lvl, so
+        // that array must cover every stored level.
+        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel()));
         for (int i = 0; i < btn_geraphic_lvl.Length; i++)
         {
             btn_geraphic_lvl[i].image.color = color_btn_defult;
         }
-        btn_geraphic_lvl[PlayerPrefs.GetInt("quality")].image.color = color_btn_selected;
+        btn_geraphic_lvl[PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel())].image.color = color_btn_selected;
         check_advance_setting_item();
     }
 
@@ -708,6 +709,7 @@ public class cv_kiomarth : MonoBehaviour
 
                 GetComponent<Canvas>().sortingOrder = 4;
                 setting_panel.SetActive(false);
+                if (panel_customize.activeInHierarchy) Time.timeScale = 1;
                 panel_customize.SetActive(false);
                 panel_sound.SetActive(true);
             }

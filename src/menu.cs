@@ -406,16 +406,16 @@ public class menu : MonoBehaviour
 
     /// <summary>
     /// Reapplies the saved quality level and highlights its button. The stored "quality" must be a
-    /// valid index into btn_geraphic_lvl (missing key reads as 0).
+    /// valid index into btn_geraphic_lvl (a missing key keeps the current level).
     /// </summary>
     public void getgraphic()
     {
-        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality"));
+        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel()));
         for (int i = 0; i < btn_geraphic_lvl.Length; i++)
         {
             btn_geraphic_lvl[i].image.color = color_btn_defult;
         }
-        btn_geraphic_lvl[PlayerPrefs.GetInt("quality")].image.color = color_btn_selected;
+        btn_geraphic_lvl[PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel())].image.color = color_btn_selected;
         check_advance_setting_item();
     }
 

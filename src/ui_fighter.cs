@@ -376,6 +376,7 @@ public class ui_fighter : MonoBehaviour
             setting_panel.SetActive(true);
             panel_action.SetActive(false);
             panel_sound.SetActive(false);
+            if (panel_customize.activeInHierarchy) { Time.timeScale = 1f; customize_ui = false; }
             panel_customize.SetActive(false);
             // Reopening settings reapplies the saved quality and all saved effect toggles.
             getgraphic();
@@ -383,14 +384,14 @@ public class ui_fighter : MonoBehaviour
     }    
     public void getgraphic()
     {
-        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality"));
+        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel()));
         for (int i = 0; i < btn_geraphic_lvl.Length; i++)
         {
             btn_geraphic_lvl[i].image.color = color_btn_defult;
         }
-        // The saved "quality" must be a valid index into btn_geraphic_lvl; a missing key reads as
-        // 0.
-        btn_geraphic_lvl[PlayerPrefs.GetInt("quality")].image.color = color_btn_selected;
+        // The saved "quality" must be a valid index into btn_geraphic_lvl; a missing key keeps the
+        // current level.
+        btn_geraphic_lvl[PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel())].image.color = color_btn_selected;
 
         check_advance_setting_item();
 
@@ -527,8 +528,9 @@ public class ui_fighter : MonoBehaviour
     }
     public void restartgame()
     {
-        // Reloading by name restarts the current level; timeScale is not reset here, and game_over
-        // leaves it at 0.
+        // Reloading by name restarts the current level; game_over leaves timeScale at 0, so it is
+        // reset here.
+        Time.timeScale = 1f;
         SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().name);
     }
 
@@ -571,6 +573,7 @@ public class ui_fighter : MonoBehaviour
             {
                 gameObject.GetComponent<Canvas>().sortingOrder = 4;
                 setting_panel.SetActive(false);
+                if (panel_customize.activeInHierarchy) { Time.timeScale = 1f; customize_ui = false; }
                 panel_customize.SetActive(false);
                 panel_sound.SetActive(true);
             }

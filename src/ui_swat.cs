@@ -347,6 +347,7 @@ public class ui_swat : MonoBehaviour
 			setting_panel.SetActive (true);
 			panel_action.SetActive (false);
 			panel_sound.SetActive (false);
+			if (panel_customize.activeInHierarchy) Time.timeScale = 1;
 			panel_customize.SetActive (false);
 			getgraphic ();
 		}
@@ -354,11 +355,11 @@ public class ui_swat : MonoBehaviour
 	public void getgraphic(){
 		// The saved quality index also indexes btn_geraphic_lvl, so there must be one button for
 		// each quality level.
-		QualitySettings.SetQualityLevel (PlayerPrefs.GetInt ("quality"));
+		QualitySettings.SetQualityLevel (PlayerPrefs.GetInt ("quality", QualitySettings.GetQualityLevel ()));
 		for (int i = 0; i < btn_geraphic_lvl.Length; i++) {
 			btn_geraphic_lvl [i].image.color = color_btn_defult;
 		}
-		btn_geraphic_lvl [PlayerPrefs.GetInt ("quality")].image.color = color_btn_selected;
+		btn_geraphic_lvl [PlayerPrefs.GetInt ("quality", QualitySettings.GetQualityLevel ())].image.color = color_btn_selected;
 		check_advance_setting_item ();
 	}
 	public void check_advance_setting_item(){
@@ -670,6 +671,7 @@ public class ui_swat : MonoBehaviour
 			if (panel_sound.activeInHierarchy == false) {
 				gameObject.GetComponent<Canvas> ().sortingOrder = 4;
 				setting_panel.SetActive (false);
+				if (panel_customize.activeInHierarchy) Time.timeScale = 1;
 				panel_customize.SetActive (false);
 				panel_sound.SetActive (true);
 			} else {

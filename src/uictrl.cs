@@ -553,6 +553,7 @@ public class uictrl : MonoBehaviour
             setting_panel.SetActive(true);
             panel_action.SetActive(false);
             panel_sound.SetActive(false);
+            if (panel_customize.activeInHierarchy) { Time.timeScale = 1; customize_ui = false; }
             panel_customize.SetActive(false);
             getgraphic();
         }
@@ -563,15 +564,15 @@ public class uictrl : MonoBehaviour
     public void getgraphic()
     {
 
-        // An unset "quality" key reads as 0. The stored level must be a valid index into
-        // btn_geraphic_lvl.
-        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality"));
+        // An unset "quality" key keeps the current level. The stored level must be a valid index
+        // into btn_geraphic_lvl.
+        QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel()));
         for (int i = 0; i < btn_geraphic_lvl.Length; i++)
         {
             btn_geraphic_lvl[i].image.color = color_btn_defult;
 
         }
-        btn_geraphic_lvl[PlayerPrefs.GetInt("quality")].image.color = color_btn_selected;
+        btn_geraphic_lvl[PlayerPrefs.GetInt("quality", QualitySettings.GetQualityLevel())].image.color = color_btn_selected;
         check_advance_setting_item();
     }
     public void auto_detect()
@@ -1086,8 +1087,8 @@ public class uictrl : MonoBehaviour
                 customize_ui = true;
                 setting_panel.SetActive(false);
                 panel_sound.SetActive(false);
-                // Time is frozen while buttons are being moved, and restored only when this panel
-                // is closed through the same method.
+                // Time is frozen while buttons are being moved, and restored when this panel is
+                // closed, here or by opening the settings or sound panel.
                 Time.timeScale = 0;
                
                 panel_customize.SetActive(true);
@@ -1112,6 +1113,7 @@ public class uictrl : MonoBehaviour
             {
                 gameObject.GetComponent<Canvas>().sortingOrder = 4;
                 setting_panel.SetActive(false);
+                if (panel_customize.activeInHierarchy) { Time.timeScale = 1; customize_ui = false; }
                 panel_customize.SetActive(false);
               
                 panel_sound.SetActive(true);

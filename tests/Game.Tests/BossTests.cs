@@ -258,6 +258,30 @@ public class BossTests : Level
         return k;
     }
 
+    /// <summary>Issue 24: settings first opened set quality 0; settings or sound hid the edit panel with time stopped.</summary>
+    [Fact]
+    public void P4_stealth_first_settings_keep_the_quality_and_leaving_the_edit_panel_lets_time_run()
+    {
+        cv_kiomarth ui = Kiomarth().ui;
+        ui.btn_geraphic_lvl = new Button[6];
+        for (int i = 0; i < 6; i++) (ui.btn_geraphic_lvl[i] = Add<Button>("quality" + i, ui.setting_panel.transform)).gameObject.AddComponent<Image>();
+        Frames(2);
+        ui.setting();
+        Assert.Equal(3, QualitySettings.GetQualityLevel());
+        ui.setting();
+        ui.open_panel_edit();
+        Assert.Equal(0, Time.timeScale);
+        ui.setting();
+        ui.setting();
+        Assert.Equal(1, Time.timeScale);
+        ui.open_panel_edit();
+        ui.open_panel_sound();
+        ui.open_panel_sound();
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(ui.panel_action.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
     // ---------------------------------------------------------------- E3 patrol guard
 
     [Fact]

@@ -34,6 +34,8 @@ public class MenuTests : Scene
         Frames(2);
         s.Press("settings");
         Assert.True(s.menu.setting_panel.activeSelf && !s.menu.ui_menu.activeSelf);
+        // Issue 24: with no quality saved yet, opening the settings keeps the project's level.
+        Assert.Equal(3, QualitySettings.GetQualityLevel());
 
         s.menu.toggle_bloom.isOn = true;
         Assert.True(s.cam.GetComponent<FastMobileBloom>().enabled);

@@ -145,6 +145,81 @@ public class PlayerTests : Level
         Assert.Equal(1, Time.timeScale);
     }
 
+    /// <summary>Issue 24: opening settings or sound from the edit panel hid it and left time stopped.</summary>
+    [Fact]
+    public void P4_edit_panel_left_for_settings_or_sound_lets_time_run_and_first_settings_keep_the_quality()
+    {
+        charcontroller c = Tps();
+        Frames(2);
+        c.ui.setting();
+        Assert.Equal(3, QualitySettings.GetQualityLevel());
+        Assert.Equal(Color.green, c.ui.btn_geraphic_lvl[3].image.color);
+        c.ui.setting();
+        c.ui.open_panel_edit();
+        c.ui.setting();
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(c.ui.customize_ui || c.ui.panel_customize.activeSelf);
+        c.ui.setting();
+        c.ui.open_panel_edit();
+        c.ui.open_panel_sound();
+        c.ui.open_panel_sound();
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(c.ui.panel_action.activeSelf);
+
+        ui_fighter f = FighterHud();
+        f.open_panel_edit();
+        Assert.Equal(0, Time.timeScale);
+        f.open_panel_sound();
+        f.open_panel_sound();
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(f.customize_ui);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    /// <summary>Issue 24: the boxing HUD's restart kept the game over's stopped time in the reloaded level.</summary>
+    [Fact]
+    public void P3_fighter_restart_after_game_over_starts_the_level_running()
+    {
+        SceneManager.SetActive("fight");
+        ui_fighter f = FighterHud();
+        Frames(2);
+        f.game_over();
+        Assert.True(Until(() => f.btn_restart_lvl.activeSelf, 6));
+        Assert.Equal(0, Time.timeScale);
+        f.restartgame();
+        Assert.True(Until(() => f == null, 1));
+        Assert.Equal("fight", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    /// <summary>The boxing HUD with the panels its buttons switch, what its first Start reads, and its fighter.</summary>
+    static ui_fighter FighterHud()
+    {
+        GameObject hud = Obj("ui_fighter");
+        hud.AddComponent<Canvas>();
+        ui_fighter u = hud.AddComponent<ui_fighter>();
+        u.player = Add<tps_fight>("fighter", null, false);
+        u.cam = Obj("fight_cam");
+        u.panel_action = Obj("panel_action", hud.transform);
+        u.setting_panel = Off("setting_panel", hud.transform);
+        u.panel_sound = Off("panel_sound", hud.transform);
+        u.panel_customize = Off("panel_customize", hud.transform);
+        u.panel_game_over = Off("panel_game_over", hud.transform);
+        u.image_game_over = Add<Image>("image_game_over", u.panel_game_over.transform);
+        u.btn_back_to_menu = Off("btn_back_to_menu", u.panel_game_over.transform);
+        u.btn_restart_lvl = Off("btn_restart_lvl", u.panel_game_over.transform);
+        u.toggle_beutify = Add<Toggle>("toggle_beutify", hud.transform);
+        u.toggle_post_manully = Add<Toggle>("toggle_post_manully", hud.transform);
+        u.toggle_post_manully_img = Add<Toggle>("toggle_post_manully_img", hud.transform);
+        u.sld_music = Add<Slider>("sld_music", u.panel_sound.transform);
+        u.sld_sfx = Add<Slider>("sld_sfx", u.panel_sound.transform);
+        u.sld_dialuge = Add<Slider>("sld_dialuge", u.panel_sound.transform);
+        u.mixer = new UnityEngine.Audio.AudioMixer();
+        u.all_editable_btn = new drag_drop[0];
+        return u;
+    }
+
     [Fact]
     public void P5_dragged_hud_button_keeps_its_place_after_restart_and_reset_puts_it_back()
     {

@@ -840,6 +840,29 @@ public class SwatTests : Level
         Assert.Empty(Engine.exceptions);
     }
 
+    /// <summary>Issue 24: settings first opened set quality 0; settings or sound hid the edit panel with time stopped.</summary>
+    [Fact]
+    public void P4_swat_first_settings_keep_the_quality_and_leaving_the_edit_panel_lets_time_run()
+    {
+        Raid l = Build(0);
+        Frames(2);
+        l.ui.setting();
+        Assert.Equal(3, QualitySettings.GetQualityLevel());
+        Assert.Equal(Color.green, l.ui.btn_geraphic_lvl[3].image.color);
+        l.ui.setting();
+        l.ui.open_panel_edit();
+        Assert.Equal(0, Time.timeScale);
+        l.ui.open_panel_sound();
+        l.ui.open_panel_sound();
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(l.ui.panel_action.activeSelf);
+        l.ui.open_panel_edit();
+        l.ui.setting();
+        l.ui.setting();
+        Assert.Equal(1, Time.timeScale);
+        Assert.Empty(Engine.exceptions);
+    }
+
     [Fact]
     public void P4_swat_graphics_toggle_camera_speed_and_volume_apply_and_survive_reload()
     {
