@@ -1402,6 +1402,8 @@ public class menu : MonoBehaviour
         PlayerPrefs.SetInt("lvl_11_2_herasat_start", 0);
         PlayerPrefs.SetInt("lvl11_card_door_11_1", 0);
         PlayerPrefs.SetInt("lvl11_card_door_11_1_1", 0);
+        PlayerPrefs.SetInt("lvl11_card_door_11_1_2", 0);
+        PlayerPrefs.SetInt("lvl11_2_key_farman", 0);
         PlayerPrefs.SetInt("lvl11_info_saat2", 0);
         PlayerPrefs.SetInt("lvl_11_2_herasat_ghofl_taki", 0);
         PlayerPrefs.SetInt("lvl11_2_herasat_boos_idcard", 0);

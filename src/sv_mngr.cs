@@ -410,6 +410,8 @@ public class sv_mngr : MonoBehaviour
         PlayerPrefs.SetInt("lvl_11_2_herasat_start", 0);
         PlayerPrefs.SetInt("lvl11_card_door_11_1", 0);
         PlayerPrefs.SetInt("lvl11_card_door_11_1_1", 0);
+        PlayerPrefs.SetInt("lvl11_card_door_11_1_2", 0);
+        PlayerPrefs.SetInt("lvl11_2_key_farman", 0);
         PlayerPrefs.SetInt("lvl11_info_saat2", 0);
         PlayerPrefs.SetInt("lvl_11_2_herasat_ghofl_taki", 0);
         PlayerPrefs.SetInt("lvl11_2_herasat_boos_idcard", 0);
@@ -1309,6 +1311,7 @@ public class sv_mngr : MonoBehaviour
     {
         PlayerPrefs.SetInt("lvl_6_2_start", 0);
         PlayerPrefs.SetInt("lvl_6_2_giji", 0);
+        PlayerPrefs.SetInt("lvl_6_2_giji_boss_fight", 0);
         PlayerPrefs.SetInt("lvl_6_2_rooh", 0);
         PlayerPrefs.Save();
     }

@@ -326,6 +326,34 @@ public class SaveTests : Level
         Assert.True(paper.activeSelf && sag.activeSelf && hard.activeSelf);
     }
 
+    /// <summary>Issue 24: neither full reset cleared the commander room's key or level 11_1's third card.</summary>
+    [Fact]
+    public void S1_start_over_and_reset_all_lock_the_11_1_card_doors_and_the_commander_room_again()
+    {
+        foreach (bool fromMenu in new[] { true, false })
+        {
+            // A finished earlier run: both 11_1 cards and the commander's key were taken.
+            PlayerPrefs.SetInt("lvl11_card_door_11_1_1", 1);
+            PlayerPrefs.SetInt("lvl11_card_door_11_1_2", 1);
+            PlayerPrefs.SetInt("lvl11_2_key_farman", 1);
+            Relaunch();
+            if (fromMenu) { MenuScene m = MenuScene.Build(); Frames(2); m.Press("new_game"); }
+            else { Load(44); Saver(44, s => s.reset_all_save = true); Frames(); }
+
+            Load(21);
+            kart_ctrl aquarium = Add<kart_ctrl>("door_acvarium"), hall = Add<kart_ctrl>("door_khazandegan");
+            Saver(21, s => { s.lvl11_1_card_door_acvarium = aquarium; s.lvl11_1_card_door_khazandegan = hall; });
+            Frames();
+            Assert.False(aquarium.have_key || hall.have_key);
+            Load(24);
+            door_ghofl_ctrl commander = Add<door_ghofl_ctrl>("door_farman");
+            Saver(24, s => s.lvl11_2_door_farman = commander);
+            Frames();
+            Assert.False(commander.have_key);
+        }
+        Assert.Empty(Engine.exceptions);
+    }
+
     /// <summary>Issue 9: komod_ctrl read lvl11_card_door_12; the card is saved as lvl11_cart_go_to_12.</summary>
     [Fact]
     public void Q12_komod_keeps_the_level_12_key_card_hidden_once_it_is_taken()
