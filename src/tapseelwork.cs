@@ -176,9 +176,10 @@ public class tapseelwork : MonoBehaviour {
 
         WWW www = new WWW(url);
         yield return www;
-        // Both strings must parse as floats; a response like "1.2" against version "1.1" shows the
-        // panel, while text that is not a number throws inside the coroutine.
-        if (www.error == null && float.Parse(www.text) > float.Parse(Application.version))
+        // Both strings are compared as versions, part by part; a response like "1.10" against
+        // version "1.9" shows the panel, while text that is not a version throws inside the
+        // coroutine.
+        if (www.error == null && version_of(www.text) > version_of(Application.version))
         {
            
             updateavaibl_panel.SetActive(true);
@@ -187,6 +188,13 @@ public class tapseelwork : MonoBehaviour {
 
 
 
+    }
+
+    // Missing parts read as 0, so "2", "2.0" and "2.0.0" are the same version.
+    static System.Version version_of(string s)
+    {
+        System.Version v = new System.Version(s.Contains(".") ? s : s + ".0");
+        return new System.Version(v.Major, v.Minor, System.Math.Max(v.Build, 0), System.Math.Max(v.Revision, 0));
     }
 
     public void chknetforvideo2()
@@ -272,11 +280,11 @@ public class tapseelwork : MonoBehaviour {
     /// </summary>
     public void addview()
     {
-        // adready is never cleared after showing, so a reset count relies on ad2 being replaced by
-        // the reload.
+        // Showing consumes the ad; adready is set again when the reload brings a new one.
         if(adready == true  && nmview >= 3)
         {
             nmview = 0;
+            adready = false;
             showingad2();
         }
         else
