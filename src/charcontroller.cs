@@ -888,31 +888,31 @@ public class charcontroller : MonoBehaviour
                 if (in_war_roh)
                 {
                     hit.collider.GetComponent<rooh_ctrl>().mineshealth(20);
-                    GameObject sdfsdf = Instantiate(bullet_fire);
-                    sdfsdf.transform.position = hit.point;
-                    sdfsdf.transform.SetParent(hit.collider.transform, true);
+                    GameObject decal = Instantiate(bullet_fire);
+                    decal.transform.position = hit.point;
+                    decal.transform.SetParent(hit.collider.transform, true);
                     // After parenting with the world transform kept, a local scale of 1 makes the
                     // decal take on the hit body's scale. The decal also follows the body as it
                     // moves.
-                    sdfsdf.transform.localScale = new Vector3(1, 1, 1);
+                    decal.transform.localScale = new Vector3(1, 1, 1);
                 }
                 if (normal_war)
                 {
                     if (hit.collider.GetComponentInParent<zombie_cntroller>() != null)
                     {
-                        GameObject roll = Instantiate(bullet_defualt);
-                        roll.transform.position = hit.point;
-                        roll.transform.SetParent(hit.collider.transform, true);
-                        roll.transform.localScale = new Vector3(1, 1, 1);
+                        GameObject decal = Instantiate(bullet_defualt);
+                        decal.transform.position = hit.point;
+                        decal.transform.SetParent(hit.collider.transform, true);
+                        decal.transform.localScale = new Vector3(1, 1, 1);
                         hit.collider.GetComponentInParent<zombie_cntroller>().damage(hit.collider.gameObject.name, transform.forward, hit.point, 25);
                     }
                     if (hit.collider.GetComponentInParent<herasat>() != null)
                     {
                         hit.collider.GetComponentInParent<herasat>().damage(hit.collider.gameObject.name, transform.forward, hit.point, 25);
-                        GameObject roll = Instantiate(bullet_defualt);
-                        roll.transform.position = hit.point;
-                        roll.transform.SetParent(hit.collider.transform, true);
-                        roll.transform.localScale = new Vector3(1, 1, 1);
+                        GameObject decal = Instantiate(bullet_defualt);
+                        decal.transform.position = hit.point;
+                        decal.transform.SetParent(hit.collider.transform, true);
+                        decal.transform.localScale = new Vector3(1, 1, 1);
                     }
                 }
                 Debug.Log(hit.collider.name);
@@ -924,10 +924,10 @@ public class charcontroller : MonoBehaviour
                 if (hit.rigidbody != null)
                 {
                     Debug.Log("hited2");
-                    GameObject bllll = Instantiate(bullet_defualt);
-                    bllll.transform.position = hit.point;
-                    bllll.transform.SetParent(hit.collider.transform, true);
-                    bllll.transform.localScale = new Vector3(1, 1, 1);
+                    GameObject decal = Instantiate(bullet_defualt);
+                    decal.transform.position = hit.point;
+                    decal.transform.SetParent(hit.collider.transform, true);
+                    decal.transform.localScale = new Vector3(1, 1, 1);
                     // Loose rigidbodies are pushed along the player's facing at the hit point, not
                     // along the shot direction.
                     hit.rigidbody.AddForceAtPosition(transform.forward * 10000, hit.point);
@@ -948,14 +948,14 @@ public class charcontroller : MonoBehaviour
                     }
                     if (in_war_roh)
                     {
-                        GameObject bls = Instantiate(bullet_fire);
-                        bls.transform.position = hit.point;
+                        GameObject decal = Instantiate(bullet_fire);
+                        decal.transform.position = hit.point;
                     }
                     else
                     {
-                        GameObject temps = Instantiate(bullet_defualt);
-                        temps.transform.position = hit.point;
-                        temps.transform.localScale = new Vector3(1, 1, 1);
+                        GameObject decal = Instantiate(bullet_defualt);
+                        decal.transform.position = hit.point;
+                        decal.transform.localScale = new Vector3(1, 1, 1);
                     }
 
 
@@ -970,11 +970,11 @@ public class charcontroller : MonoBehaviour
     public void pookke()
     {
         // The spent casing is ejected with a physics push and removed after 5 s.
-        GameObject temp = Instantiate(pooke_prefab_defualt);
-        temp.transform.position = japooke_defualt.transform.position;
-        temp.transform.rotation = japooke_defualt.transform.rotation;
-        temp.GetComponent<Rigidbody>().AddForce(japooke_defualt.transform.up * 10000);
-        Destroy(temp, 5);
+        GameObject casing = Instantiate(pooke_prefab_defualt);
+        casing.transform.position = japooke_defualt.transform.position;
+        casing.transform.rotation = japooke_defualt.transform.rotation;
+        casing.GetComponent<Rigidbody>().AddForce(japooke_defualt.transform.up * 10000);
+        Destroy(casing, 5);
     }
 
 
@@ -1087,9 +1087,9 @@ public class charcontroller : MonoBehaviour
                 {
                     hit.collider.GetComponent<sarbaz_ctrl>().mineshealth(damage_ak47);
 
-                    GameObject sdfss = Instantiate(stone_impact);
-                    sdfss.transform.position = hit.point;
-                    Destroy(sdfss, 5);
+                    GameObject impact = Instantiate(stone_impact);
+                    impact.transform.position = hit.point;
+                    Destroy(impact, 5);
                 }
 
             }
@@ -1144,11 +1144,11 @@ public class charcontroller : MonoBehaviour
 
     public void pookke2()
     {
-        GameObject temp = Instantiate(pooke_prefab_ak47);
-        temp.transform.position = japooke_ak47.transform.position;
-        temp.transform.rotation = japooke_ak47.transform.rotation;
-        temp.GetComponent<Rigidbody>().AddForce(japooke_ak47.transform.up * 10000);
-        Destroy(temp, 5);
+        GameObject casing = Instantiate(pooke_prefab_ak47);
+        casing.transform.position = japooke_ak47.transform.position;
+        casing.transform.rotation = japooke_ak47.transform.rotation;
+        casing.GetComponent<Rigidbody>().AddForce(japooke_ak47.transform.up * 10000);
+        Destroy(casing, 5);
     }
 
     #endregion
