@@ -433,7 +433,7 @@ public class charcontroller : MonoBehaviour
         {
             if (aim)
             {
-                Vector3 temp = new Vector3(ui.touchfield.TouchDist.y * 1 * angle_rot_speed * -1, 0, 0);
+                Vector3 temp = new Vector3(ui.touchfield.TouchDist.y * angle_rot_speed * -1, 0, 0);
                 Quaternion deltaRotation = Quaternion.Euler(temp * Time.deltaTime);
                 model.transform.localRotation = model.transform.localRotation * deltaRotation;
                 var angles = model.transform.localRotation;
@@ -1358,17 +1358,16 @@ public class charcontroller : MonoBehaviour
                 health -= damage;
                 src_dialuge.clip = snd_hit;
                 src_dialuge.Play();
-                float healt_count, chkjoon;
+                float healt_count;
                 // The overlay alpha is the fraction of health missing. With maxhealth 1000 and
                 // health 750, the alpha is 0.25.
                 healt_count = (maxhealth - health) / maxhealth;
-                chkjoon = healt_count;
                 if (courtin_timer_hit != null)
                     StopCoroutine(courtin_timer_hit);
                 courtin_timer_hit = timer_hit();
                 StartCoroutine(courtin_timer_hit);
 
-                joon.color = new Color(joon.color.r, joon.color.g, joon.color.b, chkjoon);
+                joon.color = new Color(joon.color.r, joon.color.g, joon.color.b, healt_count);
             }
             // Each call restarts regeneration, so it only begins five seconds after the most
             // recent hit.
@@ -1428,17 +1427,15 @@ public class charcontroller : MonoBehaviour
             {
                 yield return new WaitForSeconds(0.5f);
                 health += 5;
-                float healt_count, chkjoon;
+                float healt_count;
                 healt_count = (maxhealth - health) / maxhealth;
-                chkjoon = healt_count;
                 check_injured();
-                joon.color = new Color(joon.color.r, joon.color.g, joon.color.b, chkjoon);
+                joon.color = new Color(joon.color.r, joon.color.g, joon.color.b, healt_count);
             }
             check_injured();
-            float healt_count2, chkjoon2;
+            float healt_count2;
             healt_count2 = (maxhealth - health) / maxhealth;
-            chkjoon2 = healt_count2;
-            joon.color = new Color(joon.color.r, joon.color.g, joon.color.b, chkjoon2);
+            joon.color = new Color(joon.color.r, joon.color.g, joon.color.b, healt_count2);
         }
         Debug.Log("end");
     }
@@ -1485,7 +1482,7 @@ public class charcontroller : MonoBehaviour
 
     public void jump()
     {
-        if (!is_reloading && !shoot_timer & !dead && !iseecutsce)
+        if (!is_reloading && !shoot_timer && !dead && !iseecutsce)
         {
             if (aim)
             {
