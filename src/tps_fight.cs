@@ -52,8 +52,8 @@ public class tps_fight : MonoBehaviour {
 
                 float moveHorizontal = ui.joy_movement.Horizontal();
 
-                Vector3 dir2;
-                dir2 = new Vector3(0, 0, moveHorizontal);
+                Vector3 dir;
+                dir = new Vector3(0, 0, moveHorizontal);
                 // Forward moves at 2, backward at 3; at zero input the last speed stays but the
                 // direction is zero.
                 if (moveHorizontal > 0 )
@@ -65,8 +65,8 @@ public class tps_fight : MonoBehaviour {
                     speed = 3;
                 }
 
-                dir2 = dir2.normalized * speed * Time.deltaTime;
-                rb.MovePosition(transform.position + transform.TransformDirection(dir2));
+                dir = dir.normalized * speed * Time.deltaTime;
+                rb.MovePosition(transform.position + transform.TransformDirection(dir));
                 // The animator gets only -1, 0 or 1, not the analogue amount.
                 float f = moveHorizontal;
                 if(f > 0)
