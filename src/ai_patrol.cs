@@ -233,18 +233,18 @@ public class ai_patrol : MonoBehaviour
    /// </summary>
    private Vector3 check_long_distance()
    {
-        Vector3 tagtet;
+        Vector3 target;
         float m_distance1=Vector3.Distance(patrol1.transform.position,transform.position);
         float m_distance2=Vector3.Distance(patrol2.transform.position,transform.position);
         if( m_distance1 > m_distance2)
             {
-                tagtet=patrol1.transform.position;
+                target=patrol1.transform.position;
             }
             else
             {
-                tagtet=patrol2.transform.position;
+                target=patrol2.transform.position;
             }
-            return tagtet;
+            return target;
    }
 
 

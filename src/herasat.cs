@@ -78,8 +78,8 @@ public class herasat : MonoBehaviour
 			     if (Vector3.Distance(myhead.transform.position, target_head.transform.position)>fasele_attack && in_act==false) {
                      if(Vector3.Distance(myhead.transform.position, target_head.transform.position)>fasele_throw_knife || number_knife<=0) {
                          if(in_act==false) {
-                             int a_ = UnityEngine.Random.Range(0,2);
-                             if(a_==0) {
+                             int rnd = UnityEngine.Random.Range(0,2);
+                             if(rnd==0) {
                                  // A sprint only starts with no knives left and when the 50 s run
                                  // cooldown is not active.
                                  if(in_act==false && want_runing!=true && number_knife ==0) {
@@ -121,9 +121,9 @@ public class herasat : MonoBehaviour
 							// roughly in front; a throw needs 150 to 178 degrees and the cooldown
 							// cleared.
 							if (Physics.Raycast(myhead.transform.position, (target_head.transform.position-transform.position)*100, out hit, Mathf.Infinity)) {
-							Vector3 dirr2 = myhead.transform.position-target_head.transform.position;
-							float ang2 = Vector3.Angle(transform.forward,dirr2);
-							if(ang2>150 && ang2<178 && can_throw_knife==true) {
+							Vector3 dir = myhead.transform.position-target_head.transform.position;
+							float ang = Vector3.Angle(transform.forward,dir);
+							if(ang>150 && ang<178 && can_throw_knife==true) {
                                 StartCoroutine(courtin_act=throw_knife());
 								
 							} else {
@@ -152,8 +152,8 @@ public class herasat : MonoBehaviour
 					
 					//do melle here
 					
-					Vector3 dirr = myhead.transform.position-target_head.transform.position;
-						float ang = Vector3.Angle(transform.forward,dirr);
+					Vector3 dir = myhead.transform.position-target_head.transform.position;
+						float ang = Vector3.Angle(transform.forward,dir);
 						// Melee needs the target between 85 and 135 degrees of the head-to-target
 						// angle; otherwise it keeps walking to line up.
 						if(ang>85 && ang<135 && in_act==false) {
@@ -195,12 +195,12 @@ public class herasat : MonoBehaviour
         anim.SetBool("walk",false);
         anim.SetBool("run",true);
         Vector3 directionToTarget = myhead.transform.position-target_head.transform.position;
-        float angel=Vector3.Angle(this.transform.forward,directionToTarget);
+        float angle=Vector3.Angle(this.transform.forward,directionToTarget);
         // The angle is the one taken before each 0.2 s wait, so it can lag by one step.
-        while (Vector3.Distance(myhead.transform.position, target_head.transform.position)>fasele_attack || (!(angel>85 && angel<135))) {
+        while (Vector3.Distance(myhead.transform.position, target_head.transform.position)>fasele_attack || (!(angle>85 && angle<135))) {
             agent.SetDestination(target.transform.position);
             directionToTarget = myhead.transform.position-target_head.transform.position;
-            angel=Vector3.Angle(this.transform.forward,directionToTarget);
+            angle=Vector3.Angle(this.transform.forward,directionToTarget);
             yield return new WaitForSeconds(0.2f);
         }
         anim.SetBool("run",false);
@@ -313,7 +313,7 @@ public class herasat : MonoBehaviour
         src_effect.Play();
         // number_knife is a float and is not clamped; the set_path checks use <= 0 and == 0.
         number_knife--;
-        GameObject knf = Instantiate(knife_prefab) as GameObject;
+        GameObject knf = Instantiate(knife_prefab);
         knf.transform.position=pos_shoot.transform.position;
         knf.transform.rotation=pos_shoot.transform.rotation;
         knf.GetComponent<Rigidbody>().AddForce(transform.forward*force_power);
