@@ -29,7 +29,7 @@ public class ragdoll_controll : MonoBehaviour
 	void Start()
 	{
 		if (dozd == false && hit_by_gun == true) {
-			GameObject bul = (GameObject)Instantiate (bullet);
+			GameObject bul = Instantiate (bullet);
 			bul.transform.SetParent (list [nmrb].transform);
 			bul.transform.localPosition = pointhit;
 		}

@@ -9,7 +9,7 @@ public class rooh_anim_handler : MonoBehaviour
 	/// Spawns the decal at pos and destroys it after 7 seconds.
 	/// </summary>
 	public void set_decal(){
-		GameObject det = (GameObject)Instantiate (decal);
+		GameObject det = Instantiate (decal);
 		det.transform.position = pos.transform.position;
 		Destroy (det,7);
 	}

@@ -430,8 +430,8 @@ public class rooh_ctrl : MonoBehaviour
         house.SetActive(true);
         light.src.Stop();
         player.ui.base_health_boss.SetActive(false);
-        GameObject a = Instantiate(dead_prefab);
-        a.transform.position = base_models.transform.position;
+        GameObject dead_body = Instantiate(dead_prefab);
+        dead_body.transform.position = base_models.transform.position;
         Destroy(base_models);
     }
 }
