@@ -55,7 +55,7 @@ public class health_npc : MonoBehaviour
                        if(creator.GetComponent<swat_ai_controler>()==null) {
                            GetComponent<swat_ai_controler>().enemy=creator;
                            GetComponent<swat_ai_controler>().alert=true;
-                           GetComponent<swat_ai_controler>().have_enemy=!false;
+                           GetComponent<swat_ai_controler>().have_enemy=true;
                            // The attacker is added to the shared brain list once; the Contains
                            // check keeps hits from the same attacker from adding duplicates.
                            if(!GetComponent<swat_ai_controler>().brain.dozds.Contains(creator.GetComponent<dozd_controler>()) ) {
@@ -79,7 +79,7 @@ public class health_npc : MonoBehaviour
     }
      public void show_blood(Vector3 point) {
         if(blood) {
-            GameObject b = Instantiate(blood) as GameObject;
+            GameObject b = Instantiate(blood);
             b.transform.position=point;
             Destroy(b,3);
         }
@@ -113,7 +113,7 @@ public class health_npc : MonoBehaviour
            if(bodypart.GetComponent<Rigidbody>()!=null) {
                bodypart.GetComponent<Rigidbody>().isKinematic=false;
                if(bodypart.transform.name==name) {
-                   bodypart.GetComponent<Rigidbody>().AddForceAtPosition((dir)*12000,point); 
+                   bodypart.GetComponent<Rigidbody>().AddForceAtPosition(dir*12000,point); 
                }
            }
        }
