@@ -22,9 +22,9 @@ public class help_first : MonoBehaviour
         if(col.gameObject.tag==tags) {
             // The first stay only: shows the tutorial, saves the flag, and cancels aiming and
             // running before blocking player input.
-            if(is_opened!=!false) {
-                is_opened=!false;
-                tut_ui.SetActive(!false);
+            if(is_opened!=true) {
+                is_opened=true;
+                tut_ui.SetActive(true);
                 PlayerPrefs.SetInt("first_help",1);
                 PlayerPrefs.Save();
                 if(ui_base.player.aim==true) {
@@ -33,7 +33,7 @@ public class help_first : MonoBehaviour
                 if(ui_base.player.is_runing==true) {
                     ui_base.player.run();
                 }
-                ui_base.player.iseecutsce=!false;
+                ui_base.player.iseecutsce=true;
                 
                 
             }

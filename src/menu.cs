@@ -75,7 +75,7 @@ public class menu : MonoBehaviour
     void Start()
     {
         // Keeps the screen awake while on the menu and during loading.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // Sets time back to normal speed, since a gameplay scene may have paused it before
         // returning here.
         Time.timeScale = 1;
