@@ -44,16 +44,15 @@ public class news_alert : MonoBehaviour
             else
             {
                 //have message
-                string txt_url = www.downloadHandler.text;
                 // The reply is split on '*' as id*text*link*app id. Fewer than four fields throws
                 // an index error.
-                string[] string_arr = txt_url.Split("*"[0]);
+                string[] fields = www.downloadHandler.text.Split("*"[0]);
                 int id;
-                if (int.TryParse(string_arr[0], out id))
+                if (int.TryParse(fields[0], out id))
                 {
                     // An announcement whose fourth field equals this app's identifier is not
                     // shown.
-                    if(string_arr[3] != Application.identifier)
+                    if(fields[3] != Application.identifier)
                     {
                         // A newer id shows the badge "1". An id equal to the stored one shows the
                         // news without a badge, and older ids show nothing.
@@ -62,11 +61,11 @@ public class news_alert : MonoBehaviour
                             nmalert = id;
                             txt_nm_alert.text = "1";
                             btn_alert_news.SetActive(true);
-                            txt.text = string_arr[1];
+                            txt.text = fields[1];
                             // The link button appears only for absolute http or https links.
-                            if (string_arr[2] != "nolink" && is_web_link(string_arr[2]))
+                            if (fields[2] != "nolink" && is_web_link(fields[2]))
                             {
-                                link = string_arr[2];
+                                link = fields[2];
                                 btn_link.SetActive(true);
                             }
 
@@ -77,10 +76,10 @@ public class news_alert : MonoBehaviour
                             nmalert = id;
                             txt_nm_alert.text = "";
                             btn_alert_news.SetActive(true);
-                            txt.text = string_arr[1];
-                            if (string_arr[2] != "nolink" && is_web_link(string_arr[2]))
+                            txt.text = fields[1];
+                            if (fields[2] != "nolink" && is_web_link(fields[2]))
                             {
-                                link = string_arr[2];
+                                link = fields[2];
                                 btn_link.SetActive(true);
                             }
 
