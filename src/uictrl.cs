@@ -398,8 +398,8 @@ public class uictrl : MonoBehaviour
             Shader sdr = Shader.Find("Mobile/Bumped Diffuse");
             // FindObjectsOfType returns active objects only. Renderers that are inactive now, or
             // spawned later, are not converted.
-            SkinnedMeshRenderer[] renders = FindObjectsOfType<SkinnedMeshRenderer>() as SkinnedMeshRenderer[];
-            MeshRenderer[] mesh_renders = FindObjectsOfType<MeshRenderer>() as MeshRenderer[];
+            SkinnedMeshRenderer[] renders = FindObjectsOfType<SkinnedMeshRenderer>();
+            MeshRenderer[] mesh_renders = FindObjectsOfType<MeshRenderer>();
             for (int i = 0; i < renders.Length; i++)
             {
                 // Reading .materials gives each renderer its own material instances. The swap
@@ -432,8 +432,8 @@ public class uictrl : MonoBehaviour
             // Reverting turns every material currently on the mobile shader back to Standard,
             // whichever branch set it.
             Shader sdr = Shader.Find("Standard");
-            SkinnedMeshRenderer[] renders = FindObjectsOfType<SkinnedMeshRenderer>() as SkinnedMeshRenderer[];
-            MeshRenderer[] mesh_renders = FindObjectsOfType<MeshRenderer>() as MeshRenderer[];
+            SkinnedMeshRenderer[] renders = FindObjectsOfType<SkinnedMeshRenderer>();
+            MeshRenderer[] mesh_renders = FindObjectsOfType<MeshRenderer>();
             for (int i = 0; i < renders.Length; i++)
             {
                 for (int j = 0; j < renders[i].materials.Length; j++)
