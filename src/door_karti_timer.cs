@@ -96,7 +96,7 @@ public class door_karti_timer : MonoBehaviour
         }
         if (have_emptyslot == true)
         {
-            list_of_zombie[empty_index] = Instantiate(zombies[Random.Range(0, zombies.Length)]) as GameObject;
+            list_of_zombie[empty_index] = Instantiate(zombies[Random.Range(0, zombies.Length)]);
             // Warp puts the agent on the navmesh at the spawn point instead of moving it there.
             list_of_zombie[empty_index].GetComponent<NavMeshAgent>().Warp(FindfarestTarget().transform.position);
             have_emptyslot = false;
@@ -104,14 +104,14 @@ public class door_karti_timer : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the variable names this returns the spawn point farthest from the player, compared
+    /// Returns the spawn point farthest from the player, compared
     /// by squared distance; returns null if point_of_zombies is empty.
     /// </summary>
     GameObject FindfarestTarget()
     {
         GameObject[] gos = point_of_zombies;
 
-        GameObject closest = null;
+        GameObject farthest = null;
 
         float distance = 0;
         Vector3 pos = player.transform.position;
@@ -122,12 +122,12 @@ public class door_karti_timer : MonoBehaviour
             float curDistance = diff.sqrMagnitude;
             if (curDistance > distance)
             {
-                closest = go;
+                farthest = go;
                 distance = curDistance;
             }
         }
 
-        return closest;
+        return farthest;
     }
 
     void OnTriggerStay(Collider col)

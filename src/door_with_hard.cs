@@ -53,7 +53,7 @@ public class door_with_hard : MonoBehaviour
     }
     public void action_open()
     {
-        StartCoroutine(put_hard()); ;
+        StartCoroutine(put_hard());
     }
     IEnumerator put_hard()
     {
