@@ -72,14 +72,14 @@ public class door_sw_ctrl : MonoBehaviour
     {
         yield return new WaitForSeconds(delay_start);
         txt_obj.SetActive(true);
-        string currecttxt = string.Empty;
+        string currenttxt = string.Empty;
 
         // Runs to Length inclusive so the last frame shows the full string; e.g. "abc" shows "",
         // "a", "ab", "abc".
         for (int i = 0; i < (matn.Length + 1); i++)
         {
-            currecttxt = matn.Substring(0, i);
-            txt.text = currecttxt;
+            currenttxt = matn.Substring(0, i);
+            txt.text = currenttxt;
             if (!mute)
             {              
                 src_type.clip = snd_type[UnityEngine.Random.Range(0, snd_type.Length)];
@@ -194,11 +194,11 @@ public class door_sw_ctrl : MonoBehaviour
             yield return new WaitForSeconds(0f);
             // Restores the saved volume in ten 0.3s steps; e.g. 0.8 rises by 0.08 each step over
             // 3s.
-            float tmp = volume_tmp / 10;
+            float step = volume_tmp / 10;
             for (int i = 0; i < 10; i++)
             {
                 yield return new WaitForSeconds(0.3f);
-                snd_mngr_game.volume = snd_mngr_game.volume + tmp;
+                snd_mngr_game.volume = snd_mngr_game.volume + step;
 
             }
         }

@@ -69,10 +69,10 @@ public class swat_trailer : MonoBehaviour {
         }
         // Mutes every AudioSource present now, including ones under inactive parents is not
         // covered because FindObjectsOfType skips inactive objects.
-        AudioSource[] all_ai = FindObjectsOfType<AudioSource>();
-        for (int aa = 0; aa < all_ai.Length; aa++)
+        AudioSource[] all_sources = FindObjectsOfType<AudioSource>();
+        for (int aa = 0; aa < all_sources.Length; aa++)
         {
-            all_ai[aa].volume = 0;
+            all_sources[aa].volume = 0;
         }
         ui_cinematic.SetActive(true);
         cinematic_obj.SetActive(true);
