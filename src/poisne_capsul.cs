@@ -92,7 +92,7 @@ public class poisne_capsul : MonoBehaviour
 			src.clip = snd;
 			src.Play ();
 		}
-		GameObject pauff = (GameObject)Instantiate (decal);
+		GameObject pauff = Instantiate (decal);
 		pauff.transform.position = pos;
 	}
 
