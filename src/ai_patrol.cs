@@ -380,7 +380,7 @@ public class ai_patrol : MonoBehaviour
                     src_dialuge.Play();
                      
 
-                };
+                }
                 }
                 Vector3 direction=player.transform.position-transform.position;
                 direction.y=0;
