@@ -53,7 +53,7 @@ public class cinematic_manager : MonoBehaviour
         Debug.Log("end");
         canvas_cinematic.SetActive(false);
         sandogh.panel_enter.SetActive(true);
-        sandogh.player.GetComponent<charcontroller>().iseecutsce = false;
+        sandogh.player.iseecutsce = false;
         sandogh.player.ui.open_panel_action();
         sandogh.player.cam.SetActive(true);
         sandogh.kifpol_activator();

@@ -104,8 +104,8 @@ public class door_karti_timer : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the spawn point farthest from the player, compared
-    /// by squared distance; returns null if point_of_zombies is empty.
+    /// Returns the spawn point farthest from the player, compared by squared distance; returns
+    /// null if point_of_zombies is empty.
     /// </summary>
     GameObject FindfarestTarget()
     {

@@ -67,8 +67,8 @@ public class swat_trailer : MonoBehaviour {
         {
             all_swat[aa].SetActive(false);
         }
-        // Mutes every AudioSource present now, including ones under inactive parents is not
-        // covered because FindObjectsOfType skips inactive objects.
+        // Mutes every AudioSource present now; ones under inactive parents are not covered,
+        // because FindObjectsOfType skips inactive objects.
         AudioSource[] all_sources = FindObjectsOfType<AudioSource>();
         for (int aa = 0; aa < all_sources.Length; aa++)
         {
