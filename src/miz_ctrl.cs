@@ -50,8 +50,8 @@ public class miz_ctrl : MonoBehaviour
     {
         // Snaps the player to a fixed spot so the drawer camera frames the scene the same way
         // every time.
-        player.GetComponent<Transform>().transform.position = pos_player.transform.position;
-        player.GetComponent<Transform>().transform.rotation = pos_player.transform.rotation;
+        player.transform.position = pos_player.transform.position;
+        player.transform.rotation = pos_player.transform.rotation;
 
         panel_enter.SetActive(false);
 

@@ -70,7 +70,7 @@ public class projector_ctrl : MonoBehaviour
 		// twice.
 		if (is_down == true) {
 			up_light ();
-			player.GetComponent<Transform> ().SetParent (null);
+			player.transform.SetParent (null);
 			player.iseecutsce = false;
 			player.ui.open_panel_action ();
 			panel_action.SetActive (false);
